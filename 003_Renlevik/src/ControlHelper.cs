@@ -123,6 +123,15 @@ namespace Renlevik
         private readonly TypeDescriptionProvider _baseProvider;
         private readonly string _pageName;
         private readonly Type _objectType;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DynamicTypeDescriptionProvider(Type type, string pageName)
+            : base(TypeDescriptor.GetProvider(type))
+        {
+            _baseProvider = TypeDescriptor.GetProvider(type);
+            _pageName = pageName;
+            _objectType = type;
+        }
         
         /// <summary>
         /// The base descriptor is wrapped on every request, so property texts are translated when
