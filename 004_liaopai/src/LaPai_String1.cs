@@ -63,6 +63,11 @@ namespace liaopai
             sizef = SizeF.Empty;
             IsEdit = false;
         }
+        public LaPai_String1(PointF sp, string txt) : this()
+        {
+            Spoint = sp;
+            Text = txt;
+        }
         public LaPai_String1(FileStream f)
         {
             text = "双击编辑文本";
