@@ -26,6 +26,32 @@ namespace Tests
                 .Invoke(c, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
         }
 
+        internal static void Key(Control c, Keys keys)
+        {
+            if ((keys & Keys.Control) != 0)
+                c.GetType().GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(c, new object[] { new KeyEventArgs(keys) });
+            else
+                c.GetType().GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(c, new object[] { keys });
+        }
+
+        static void Place(LaPaiPanel p, LaPaiMember m, float x, float y)
+        {
+            p.ShowMember = m;
+            Point at = p.PointToForm(new PointF(x, y));
+            Mouse(p, "OnMouseMove", MouseButtons.None, at.X, at.Y);
+            Mouse(p, "OnMouseDown", MouseButtons.Left, at.X, at.Y);
+            Mouse(p, "OnMouseUp", MouseButtons.Left, at.X, at.Y);
+        }
+
+        static void Click(LaPaiPanel p, float x, float y)
+        {
+            Point at = p.PointToForm(new PointF(x, y));
+            Mouse(p, "OnMouseDown", MouseButtons.Left, at.X, at.Y);
+            Mouse(p, "OnMouseUp", MouseButtons.Left, at.X, at.Y);
+        }
+
         [Fact]
         public void SavedPlateOpensWithEveryMemberKind()
         {
@@ -124,6 +150,74 @@ namespace Tests
                 };
                 t.Start();
                 Assert.Equal("新文字", editor.EditValue((ITypeDescriptorContext)item, null, l.Text));
+            }
+        }
+    
+        [Fact]
+        public void CopiedTextBecomesTheMemberToPlace()
+        {
+            using (CoverForm form = new CoverForm("", 11.81f, 1))
+            {
+                form.Show();
+                LaPaiPanel p = Panel(form);
+                Place(p, new LaPai_String1(new PointF(0, 0), "甲乙"), 50, 40);
+                Key(p, Keys.Control | Keys.C);
+                LaPai_String1 copy = Assert.IsType<LaPai_String1>(p.ShowMember);
+                Assert.Equal("甲乙", copy.Text);
+                Assert.Equal(p.MemberS[0].Spoint.Y + 10, copy.Spoint.Y);
+            }
+        }
+
+        [Fact]
+        public void AddAndDeleteAreUndoneAndRedoneInOrder()
+        {
+            using (CoverForm form = new CoverForm("", 11.81f, 1))
+            {
+                form.Show();
+                LaPaiPanel p = Panel(form);
+                Key(p, Keys.Control | Keys.Z);
+                Assert.Empty(p.MemberS);
+                LaPaiMember a = new LaPai_Rectangle(new PointF(0, 0), new PointF(100, 60));
+                LaPaiMember b = new LaPai_Line(new PointF(0, 0), new PointF(100, 0));
+                Place(p, a, 20, 30);
+                Place(p, b, 60, 200);
+                Assert.Equal(new[] { a, b }, p.MemberS);
+                Click(p, a.Spoint.X + 50, a.Spoint.Y);
+                Key(p, Keys.Delete);
+                Assert.Equal(new[] { b }, p.MemberS);
+                Key(p, Keys.Control | Keys.Z);
+                Assert.Equal(new[] { a, b }, p.MemberS);
+                Key(p, Keys.Control | Keys.Z);
+                Assert.Equal(new[] { a }, p.MemberS);
+                Key(p, Keys.Control | Keys.Y);
+                Assert.Equal(new[] { a, b }, p.MemberS);
+                Key(p, Keys.Control | Keys.Y);
+                Assert.Equal(new[] { b }, p.MemberS);
+            }
+        }
+
+        [Fact]
+        public void GroupDeleteIsUndoneMemberByMember()
+        {
+            using (CoverForm form = new CoverForm("", 11.81f, 1))
+            {
+                form.Show();
+                LaPaiPanel p = Panel(form);
+                LaPaiMember a = new LaPai_Rectangle(new PointF(0, 0), new PointF(50, 30));
+                LaPaiMember b = new LaPai_Rectangle(new PointF(0, 0), new PointF(50, 30));
+                Place(p, a, 100, 100);
+                Place(p, b, 200, 100);
+                Point from = p.PointToForm(new PointF(90, 90));
+                Point to = p.PointToForm(new PointF(300, 150));
+                Mouse(p, "OnMouseDown", MouseButtons.Left, from.X, from.Y);
+                Mouse(p, "OnMouseMove", MouseButtons.Left, to.X, to.Y);
+                Mouse(p, "OnMouseUp", MouseButtons.Left, to.X, to.Y);
+                p.Delete();
+                Assert.Empty(p.MemberS);
+                Key(p, Keys.Control | Keys.Z);
+                Assert.Equal(new[] { b }, p.MemberS);
+                Key(p, Keys.Control | Keys.Z);
+                Assert.Equal(new[] { a, b }, p.MemberS);
             }
         }
     }

@@ -34,6 +34,16 @@ namespace liaopai
 
         private Point MiddleDownPoint;
 
+        private Stack<REE> undoS = new Stack<REE>();//撤销
+        private Stack<REE> redoS = new Stack<REE>();//重做
+
+        //记录一步操作，新的操作之后不能再重做
+        private void AddStep(REE step)
+        {
+            undoS.Push(step);
+            redoS.Clear();
+        }
+
         public LaPaiPanel()
         {
             InitializeComponent();
@@ -408,7 +418,10 @@ namespace liaopai
 
 
                     if (!(showMember is LaPai_SelRect) && !(showMember is LaPai_SizeRect))
+                    {
                         MemberS.Add(showMember);
+                        AddStep(new ADD(MemberS, showMember, MemberS.Count - 1));
+                    }
                     SelectObj = showMember;
                     SelectObj.Sele = true;
                     showMember = null;
@@ -658,6 +671,16 @@ namespace liaopai
                     }
 
                 }
+                else if (e.KeyCode == Keys.Z && undoS.Count > 0)//撤销，留下反向的一步用来重做
+                {
+                    redoS.Push(undoS.Pop().HH());
+                    ShowMember = null;
+                }
+                else if (e.KeyCode == Keys.Y && redoS.Count > 0)//重做
+                {
+                    undoS.Push(redoS.Pop().HH());
+                    ShowMember = null;
+                }
             }
 
         }
@@ -731,12 +754,19 @@ namespace liaopai
                     {
                         // Removes each member of the group; the group frame itself was never in
                         // MemberS.
-                        MemberS.Remove(selectMemberS[i]);
+                        int index = MemberS.IndexOf(selectMemberS[i]);
+                        if (MemberS.Remove(selectMemberS[i]))
+                            AddStep(new DEL(MemberS, selectMemberS[i], index));
                     }
                     SelectObj = null;
                 }
                 else
-                    MemberS.Remove(SelectObj);
+                {
+                    // A member already removed (Delete pressed twice) records no step.
+                    int index = MemberS.IndexOf(SelectObj);
+                    if (MemberS.Remove(SelectObj))
+                        AddStep(new DEL(MemberS, SelectObj, index));
+                }
                 Draw();
             }
         }

@@ -17,13 +17,12 @@ namespace liaopai
         }
 
         /// <summary>
-        /// Undoing an add removes the member and returns an equivalent step for the opposite
-        /// direction.
+        /// Undoing an add removes the member and returns the step that puts it back.
         /// </summary>
         public REE HH()
         {
             MemberS.Remove(E);
-            return new ADD(MemberS,E,intt);
+            return new DEL(MemberS,E,intt);
         }
     }
     public class DEL : REE
@@ -40,9 +39,9 @@ namespace liaopai
         public REE HH()
         {
             // Re-inserts at the recorded index so the drawing order is restored; intt must still
-            // be in range for MemberS.
+            // be in range for MemberS. The step returned removes it again.
             MemberS.Insert(intt, E);
-            return new DEL(MemberS, E, intt);
+            return new ADD(MemberS, E, intt);
         }
     }
 
