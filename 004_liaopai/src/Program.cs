@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Renlevik;
 
 namespace liaopai
 {
@@ -14,6 +15,9 @@ namespace liaopai
             Application.EnableVisualStyles();
             // Must run before the first window is created, or it throws.
             Application.SetCompatibleTextRenderingDefault(false);
+            // Language.ini beside the exe translates the forms and the property grid.
+            LanguageService.AutoRegisterAllForms();
+            LanguageManager.Initialize();
             Application.Run(new CoverForm("", 11.81f, 1));
         }
     }
