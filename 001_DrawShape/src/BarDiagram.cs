@@ -190,8 +190,9 @@ namespace DrawShape
                         if (jjd != "")
                         {
                             // The joint text is split into runs: leading digits become the
-                            // diameter, then a run of digits and '+', then trailing digits become
-                            // CD. Type is the text with every digit and '+' run removed.
+                            // diameter, then a run of digits and '+', then the digits after the
+                            // type become CD; a missing number is 0. Type is the text with every
+                            // digit and '+' run removed.
                             System.Text.RegularExpressions.Regex re = new System.Text.RegularExpressions.Regex(@"[0-9\+]+");
                             System.Text.RegularExpressions.Match match = re.Match(jjd);
                             if (match.Success)
@@ -231,13 +232,17 @@ namespace DrawShape
                                         strqx += ch.ToString();
                                         str = str.Substring(1);
                                     }
+                                    else if (strqx == "")
+                                    {
+                                        str = str.Substring(1);
+                                    }
                                     else
                                     {
                                         break;
                                     }
                                 }
-                                jt.Diameter = int.Parse(strdia);
-                                jt.CD = int.Parse(strqx);
+                                jt.Diameter = strdia == "" ? 0 : int.Parse(strdia);
+                                jt.CD = strqx == "" ? 0 : int.Parse(strqx);
                             }
                             jt.Type = System.Text.RegularExpressions.Regex.Replace(jjd, @"[0-9\+]+", "");
                             jt.LX = 1;
@@ -2129,9 +2134,6 @@ namespace DrawShape
                 {
                     Shapes[i].Draw(gh, null, false, true);
                 }
-                // After drawing, the shape list is emptied, so this object holds no shapes
-                // afterwards.
-                Shapes.Clear();
             }
             catch (System.Exception ex)
             {
@@ -2301,13 +2303,13 @@ namespace DrawShape
                 try
                 {
                     SteelShape st = jiantu.Shapes.GetSteels()[0];
-                    // One angle per segment is required; angle i goes to vertex i, truncated to
-                    // int.
+                    // One angle per segment is required; angle i goes to the segment's end
+                    // vertex i + 1, truncated to int.
                     if (angles.Length == st.mVertexs.Length - 1)
                     {
                         for (int i = 0; i < st.mVertexs.Length - 1; i++)
                         {
-                            st.mVertexs[i].Angle = (int)angles[i];
+                            st.mVertexs[i + 1].Angle = (int)angles[i];
                         }
                         return "";
                     }
@@ -2407,7 +2409,8 @@ namespace DrawShape
             {
                 // A zero bend joins two lengths: cd[i+1] += cd[i]. Example: lengths 100,200,300
                 // with angles 90,0,45 become 100,500 with angles 90,45.
-                for (int i = 0; i < cdList.Count; i++)
+                // The last angle closes the bar and has no next length to join.
+                for (int i = 0; i < cdList.Count - 1; i++)
                 {
                     if (jdList[i] == "0")
                     {

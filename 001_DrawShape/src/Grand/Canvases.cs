@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Linq;
 
 namespace Grand
 {
@@ -9,24 +10,43 @@ namespace Grand
     /// </summary>
     public class ShapeDrawer : ShapeCanvas
     {
+        /// <summary>
+        /// 目标画布（已设好节头坐标的变换）
+        /// </summary>
+        private readonly Graphics mG;
+
         public ShapeDrawer(Graphics g)
         {
-            throw new NotImplementedException();
+            mG = g;
         }
 
         public override void DrawPath(GraphicsPath path, Color color, DashStyle style, float width)
         {
-            throw new NotImplementedException();
+            using (Pen pen = new Pen(color, width))
+            {
+                pen.DashStyle = style;
+                mG.DrawPath(pen, path);
+            }
         }
 
         public override void FillPath(GraphicsPath path, Color color)
         {
-            throw new NotImplementedException();
+            using (SolidBrush brush = new SolidBrush(color))
+                mG.FillPath(brush, path);
         }
 
         public override void DrawText(TextMark tm)
         {
-            throw new NotImplementedException();
+            using (Font font = GetFont(tm))
+            using (Matrix m = GetTextMatrix(tm))
+            using (SolidBrush brush = new SolidBrush(tm.Color))
+            {
+                RectangleF r = GetTextRect(tm, font);
+                GraphicsState s = mG.Save();
+                mG.MultiplyTransform(m);
+                mG.DrawString(tm.Text, font, brush, r.Location);
+                mG.Restore(s);
+            }
         }
     }
 
@@ -81,29 +101,58 @@ namespace Grand
     /// </summary>
     public class BoundsCollector : ShapeCanvas
     {
+        /// <summary>
+        /// 是否包括文字框（画图、点选和算高度时包括；编辑窗口和加说明时只要图形本身）
+        /// </summary>
+        private readonly bool mMode1;
+        private RectangleF mRect = RectangleF.Empty;
+        private bool mHasRect;
+
         public BoundsCollector(bool mode1)
         {
-            throw new NotImplementedException();
+            mMode1 = mode1;
         }
 
+        /// <summary>
+        /// 所有图形的范围，没有图形时为 RectangleF.Empty
+        /// </summary>
         public RectangleF GetRect()
         {
-            throw new NotImplementedException();
+            return mRect;
         }
 
         public override void DrawPath(GraphicsPath path, Color color, DashStyle style, float width)
         {
-            throw new NotImplementedException();
+            addPath(path);
         }
 
         public override void FillPath(GraphicsPath path, Color color)
         {
-            throw new NotImplementedException();
+            addPath(path);
         }
 
         public override void DrawText(TextMark tm)
         {
-            throw new NotImplementedException();
+            if (!mMode1 || string.IsNullOrEmpty(tm.Text)) return;
+            PointF[] box = GetTextBox(tm);
+            addRect(RectangleF.FromLTRB(box.Min(p => p.X), box.Min(p => p.Y), box.Max(p => p.X), box.Max(p => p.Y)));
+        }
+
+        private void addPath(GraphicsPath path)
+        {
+            if (path.PointCount == 0) return;
+            //圆弧按展平后的点算，不含控制点
+            using (GraphicsPath p = (GraphicsPath)path.Clone())
+            {
+                p.Flatten();
+                addRect(p.GetBounds());
+            }
+        }
+
+        private void addRect(RectangleF r)
+        {
+            mRect = mHasRect ? RectangleF.Union(mRect, r) : r;
+            mHasRect = true;
         }
     }
 }

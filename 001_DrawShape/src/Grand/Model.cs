@@ -25,14 +25,11 @@ namespace Grand
         KK,
         Kk,
         剪切,
-        火焰切,
         坡口切,
         发泡切,
         坡口0,
         坡口1,
-        坡口2,
-        嵌大角钢,
-        嵌小角钢
+        坡口2
     }
 
     /// <summary>
@@ -176,11 +173,21 @@ namespace Grand
         }
 
         /// <summary>
-        /// 解析节头代码：前面的数字为直径，后面的数字为长度，“R数字”为半径，其余为类型
+        /// 解析节头代码：前面的数字（可带“.”）为直径，后面的数字为长度，其余为类型；
+        /// 去掉“R数字”后是节头类型时不要“R数字”，否则它留在类型里。空代码为普通点。
         /// </summary>
         public Joint(string code)
         {
-            throw new NotImplementedException();
+            if (code == "")
+                return;
+            LX = 1;
+            IsDraw = true;
+            Match m = Regex.Match(Regex.Replace(code, @"R\d+", ""), @"^(\d*)\.?(" + string.Join("|", Enum.GetNames(typeof(JtType))) + @")(\d*)$");
+            if (!m.Success)
+                m = Regex.Match(code, @"^(\d*)\.?(.*R\d+|.*?)(\d*)$");
+            Diameter = m.Groups[1].Value == "" ? 0 : int.Parse(m.Groups[1].Value);
+            Type = m.Groups[2].Value;
+            CD = m.Groups[3].Value == "" ? 0 : int.Parse(m.Groups[3].Value);
         }
     }
 
