@@ -3279,6 +3279,7 @@ namespace DrawShape
         {
             EditBox = textBox;
             mBjxShape = null;
+            mTextMarkAttribute = null;
             //用于编辑的图形对象
             Point center = new Point(mWidth1 / 2, mHeight1 / 2);
             int minx = 1000;
@@ -3306,11 +3307,11 @@ namespace DrawShape
             int x1 = (int)((maxx - minx) / 2);
             int y1 = (int)((maxy - miny + 4) / 2);
             Matrix mt = new Matrix();
-            mt.Scale(mZoom1, mZoom1);
             if (CenterX == false)
                 mt.Translate(0, center.Y - (miny + y1) * mZoom1);
             else
                 mt.Translate(center.X - (minx + x1) * mZoom1, center.Y - (miny + y1) * mZoom1);
+            mt.Scale(mZoom1, mZoom1);
             // An 8×8 box around the click is tested from the top shape down; the first hit wins.
             using (HitTester u0 = new HitTester(mt, new Rectangle(p.X - 4, p.Y - 4, 8, 8)))
             {
@@ -3384,11 +3385,11 @@ namespace DrawShape
                 int x1 = (int)((maxx - minx) / 2);
                 int y1 = (int)((maxy - miny + 4) / 2);
                 Matrix mt = new Matrix();
-                mt.Scale(mZoom1, mZoom1);
                 if (CenterX == false)
                     mt.Translate(0, center.Y - (miny + y1) * mZoom1);
                 else
                     mt.Translate(center.X - (minx + x1) * mZoom1, center.Y - (miny + y1) * mZoom1);
+                mt.Scale(mZoom1, mZoom1);
                 TextLable t = items[0].Item1;
                 string Text = t.Text;
                 if (t.huansuan)
@@ -3476,11 +3477,11 @@ namespace DrawShape
                         int x1 = (int)((maxx - minx) / 2);
                         int y1 = (int)((maxy - miny + 4) / 2);
                         Matrix mt = new Matrix();
-                        mt.Scale(mZoom1, mZoom1);
                         if (CenterX == false)
                             mt.Translate(0, center.Y - (miny + y1) * mZoom1);
                         else
                             mt.Translate(center.X - (minx + x1) * mZoom1, center.Y - (miny + y1) * mZoom1);
+                        mt.Scale(mZoom1, mZoom1);
                         TextLable t = items[index + 1].Item1;
                         mBjxShape = Shapes[items[index + 1].Item2];
                         string Text = t.Text;

@@ -55,44 +55,115 @@ namespace Grand
     /// </summary>
     public class HitTester : ShapeCanvas, IDisposable
     {
+        /// <summary>
+        /// 节头坐标到控件坐标
+        /// </summary>
+        private readonly Matrix mToScreen;
+        /// <summary>
+        /// 点选框（控件坐标）
+        /// </summary>
+        private readonly Rectangle mHitBox;
+        /// <summary>
+        /// 变换到控件坐标并展平后的路径（重复使用）
+        /// </summary>
+        private readonly GraphicsPath mPath = new GraphicsPath();
+        private bool mHit;
+        private object mMark;
+
         public HitTester(Matrix toScreen, Rectangle hitBox)
         {
-            throw new NotImplementedException();
+            mToScreen = toScreen;
+            mHitBox = hitBox;
         }
 
+        /// <summary>
+        /// 点中的文字（TextMark），没点中文字时为 null
+        /// </summary>
         public object Mark
         {
-            get { throw new NotImplementedException(); }
+            get { return mMark; }
         }
 
+        /// <summary>
+        /// 上次 SetMark 后画的东西是否碰到点选框
+        /// </summary>
         public bool IsHit()
         {
-            throw new NotImplementedException();
+            return mHit;
         }
 
+        /// <summary>
+        /// 重新开始：记下 mark，清掉点中状态
+        /// </summary>
         public void SetMark(object mark)
         {
-            throw new NotImplementedException();
+            mMark = mark;
+            mHit = false;
         }
 
         public override void DrawPath(GraphicsPath path, Color color, DashStyle style, float width)
         {
-            throw new NotImplementedException();
+            hitPath(path, false);
         }
 
         public override void FillPath(GraphicsPath path, Color color)
         {
-            throw new NotImplementedException();
+            hitPath(path, true);
         }
 
         public override void DrawText(TextMark tm)
         {
-            throw new NotImplementedException();
+            if (string.IsNullOrEmpty(tm.Text)) return;
+            using (GraphicsPath p = new GraphicsPath())
+            {
+                p.AddPolygon(GetTextBox(tm));
+                if (hitPath(p, true))
+                    mMark = tm;
+            }
+        }
+
+        /// <summary>
+        /// 路径的线碰到点选框，或 fill 时点选框的中心在路径里面，记为点中
+        /// </summary>
+        private bool hitPath(GraphicsPath path, bool fill)
+        {
+            if (path.PointCount == 0) return false;
+            mPath.Reset();
+            mPath.AddPath(path, false);
+            mPath.Flatten(mToScreen);
+            PointF[] pts = mPath.PathPoints;
+            byte[] types = mPath.PathTypes;
+            bool hit = fill && mPath.IsVisible(mHitBox.X + mHitBox.Width / 2f, mHitBox.Y + mHitBox.Height / 2f);
+            for (int i = 0, start = 0; i < pts.Length && !hit; i++)
+            {
+                if ((types[i] & (byte)PathPointType.PathTypeMask) == (byte)PathPointType.Start)
+                    start = i;
+                else
+                    hit = hitLine(pts[i - 1], pts[i]);
+                //闭合的图形还有回到起点的一段
+                if (!hit && (types[i] & (byte)PathPointType.CloseSubpath) != 0)
+                    hit = hitLine(pts[i], pts[start]);
+            }
+            mHit |= hit;
+            return hit;
+        }
+
+        /// <summary>
+        /// 线段碰到点选框：范围相交，且点选框的四个角不全在线的同一侧
+        /// </summary>
+        private bool hitLine(PointF a, PointF b)
+        {
+            Rectangle r = mHitBox;
+            if (Math.Max(a.X, b.X) < r.Left || Math.Min(a.X, b.X) > r.Right || Math.Max(a.Y, b.Y) < r.Top || Math.Min(a.Y, b.Y) > r.Bottom)
+                return false;
+            float[] side = new[] { new PointF(r.Left, r.Top), new PointF(r.Right, r.Top), new PointF(r.Right, r.Bottom), new PointF(r.Left, r.Bottom) }
+                .Select(c => (b.X - a.X) * (c.Y - a.Y) - (b.Y - a.Y) * (c.X - a.X)).ToArray();
+            return side.Min() <= 0 && side.Max() >= 0;
         }
 
         public void Dispose()
         {
-            throw new NotImplementedException();
+            mPath.Dispose();
         }
     }
 

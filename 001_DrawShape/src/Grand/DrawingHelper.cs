@@ -132,9 +132,32 @@ namespace Grand
             return g.MeasureString(text, font);
         }
 
+        /// <summary>
+        /// 把编辑框放到文字上：字体随比例放大，框的中心对准文字画出时的中心（按对齐和 tm.Angle 旋转；不旋转的文字 tm.Angle 已为0）
+        /// </summary>
         public static void PlaceEditBox(TextBox box, TextMark tm, Matrix toScreen, bool rotate, FontStyle style)
         {
-            throw new NotImplementedException();
+            float[] e = toScreen.Elements;
+            box.Font = new Font("宋体", tm.FontSize * (float)Math.Sqrt(e[0] * e[0] + e[1] * e[1]), style, GraphicsUnit.Pixel);
+            SizeF size, boxSize;
+            using (Graphics g = box.CreateGraphics())
+            {
+                size = MeasureText(tm.Text, g, box.Font);
+                //框的大小同 BarDiagram.TextChanged：至少三个汉字宽，加6
+                boxSize = MeasureText(tm.Text.Length < 3 ? "一一一" : tm.Text, g, box.Font);
+            }
+            //文字中心相对定位点的位置：低2位 0 左 1 中 2 右，4 文字在上，8 文字在下
+            int h = tm.Alignment & 3;
+            PointF[] c = { new PointF(h == 0 ? size.Width / 2 : h == 2 ? -size.Width / 2 : 0, (tm.Alignment & 4) != 0 ? -size.Height / 2 : (tm.Alignment & 8) != 0 ? size.Height / 2 : 0) };
+            PointF[] p = { tm.Point };
+            toScreen.TransformPoints(p);
+            using (Matrix m = new Matrix())
+            {
+                m.Rotate(tm.Angle);
+                m.TransformVectors(c);
+            }
+            box.Size = new Size((int)boxSize.Width + 6, (int)boxSize.Height);
+            box.Location = Point.Round(new PointF(p[0].X + c[0].X - box.Width / 2f, p[0].Y + c[0].Y - box.Height / 2f));
         }
 
         /// <summary>
