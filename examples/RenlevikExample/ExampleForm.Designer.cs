@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using OfficeToolStrip;
-using Renlevik;
 namespace RenlevikExample
 {
     partial class ExampleForm
