@@ -52,6 +52,7 @@ namespace EBNews
             else
             {
                 MessageBox.Show("无网络链接！请链接网络！");
+                t = 1;
             }
             #endregion
         }
