@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using OfficeToolStrip;
 using Renlevik;
@@ -36,6 +39,9 @@ grid1.Headers.colName.Text=名称 // Name
 Shape=形状 // Shape
 [P.Enums.Shape]
 1=方 // Square
+[Q]
+.Width=宽 // Width
+.Width.Category=外观 // Look
 [T]
 ok=确定 // OK
 one=只有一段
@@ -74,6 +80,12 @@ one=只有一段
         }
 
         public enum Shape { Circle, Square }
+
+        public class Plate
+        {
+            [Category("布局"), Description("板宽")]
+            public int Width { get; set; }
+        }
 
         [Fact]
         public void IniValueFollowsTheDisplayModeAndMissesGiveTheDefault()
@@ -134,6 +146,12 @@ one=只有一段
                 Assert.Equal("方", converter.ConvertToString(shape.Value));
                 Assert.Equal(Shape.Square, converter.ConvertFromString("方"));
             }
+            // Name, category and description each have their own key.
+            PropertyDescriptor width = new DynamicPropertyDescriptor(TypeDescriptor.GetProvider(typeof(Plate)).GetTypeDescriptor(typeof(Plate)), "Q")
+                .GetProperties(null)["Width"];
+            Assert.Equal("宽", width.DisplayName);
+            Assert.Equal("外观", width.Category);
+            Assert.Equal("板宽", width.Description);
         }
 
         [Fact]
@@ -173,6 +191,16 @@ one=只有一段
             {
                 Directory.SetCurrentDirectory(cwd);
                 Directory.Delete(dir, true);
+            }
+            // A form found by creating it gives its own title too.
+            var pageData = new Dictionary<string, object>();
+            foreach (string part in new[] { "Controls", "DataGridViews", "ListViews", "TabControls" })
+                pageData[part] = new OrderedDictionary();
+            using (TestForm form = new TestForm())
+            {
+                typeof(ComprehensiveTranslationExporter).GetMethod("CollectControlTextsRecursive", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(new ComprehensiveTranslationExporter(), new object[] { form, pageData });
+                Assert.Equal(form.Text, ((OrderedDictionary)pageData["Controls"])["TestForm.Text"]);
             }
         }
     }

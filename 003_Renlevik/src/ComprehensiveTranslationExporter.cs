@@ -51,6 +51,8 @@ namespace Renlevik
                 {
                     ProcessNormalPages(pageInfo, "normal");
                 }
+                // 窗体只用于收集文本，收集完即释放
+                foreach (var page in pageInfo.Values) page.Item1.Dispose();
 
                 // 第二步：通过反射发现尚未处理的窗体（如构造函数中抛出异常的窗体）
                 Console.WriteLine("===== Start discovering forms via reflection =====");
@@ -65,7 +67,7 @@ namespace Renlevik
 
                 // 第三步：通过设计器文件发现控件
                 Console.WriteLine("===== Start discovering forms via designer files =====");
-                // Designer pages are keyed by file name with "Form" removed, so
+                // Designer pages are keyed by file name with a trailing "Form" removed, so
                 // "MainForm.Designer.cs" gives "Main". That key is distinct from step one's key
                 // for the same form unless those names happen to match.
                 Dictionary<string, Dictionary<string, object>> designerPages = DiscoverFormsViaDesignerFiles();
@@ -582,11 +584,10 @@ private void TriggerFormLoadEvent(Form form, string formKey)
                     {
                         try
                         {
-                            // Replace removes every occurrence, not only a suffix. For example,
-                            // "FormatFormEditor.Designer" becomes "atEditor".
-                            string formName = Path.GetFileNameWithoutExtension(designerFile)
-                                .Replace(".Designer", "")
-                                .Replace("Form", "");
+                            // Only a trailing "Form" is removed: "FormatFormEditor.Designer" stays
+                            // "FormatFormEditor" and "Form1.Designer" stays "Form1".
+                            string formName = Regex.Replace(Path.GetFileNameWithoutExtension(designerFile)
+                                .Replace(".Designer", ""), "Form$", "");
 
                             // Later designer files that map to the same stripped name are not read
                             // at all.
@@ -937,7 +938,7 @@ private void TriggerFormLoadEvent(Form form, string formKey)
             OrderedDictionary toolTipsDict = (OrderedDictionary)formDataDict["ToolTips"];
 
             // 正则表达式匹配 Text 属性
-            var textMatches = Regex.Matches(content, @"(\w+)\.Text = ""([^""]+)""", RegexOptions.Multiline);
+            var textMatches = Regex.Matches(content, @"(\w+)\.Text = ""((?:[^""\\]|\\.)+)""", RegexOptions.Multiline);
             foreach (Match match in textMatches)
             {
                 // A match always has three groups (the whole match plus two captures), so this
@@ -945,7 +946,7 @@ private void TriggerFormLoadEvent(Form form, string formKey)
                 if (match.Groups.Count == 3)
                 {
                     string controlName = match.Groups[1].Value;
-                    string text = match.Groups[2].Value;
+                    string text = Regex.Unescape(match.Groups[2].Value);
 
                     if (!string.IsNullOrEmpty(text))
                     {
@@ -958,13 +959,13 @@ private void TriggerFormLoadEvent(Form form, string formKey)
             }
 
             // 正则表达式匹配 ToolTip 属性 - 查找所有控件的ToolTip设置
-            var toolTipMatches = Regex.Matches(content, @"(\w+)\.ToolTip = ""([^""]+)""", RegexOptions.Multiline);
+            var toolTipMatches = Regex.Matches(content, @"(\w+)\.ToolTip = ""((?:[^""\\]|\\.)+)""", RegexOptions.Multiline);
             foreach (Match match in toolTipMatches)
             {
                 if (match.Groups.Count == 3)
                 {
                     string controlName = match.Groups[1].Value;
-                    string toolTip = match.Groups[2].Value;
+                    string toolTip = Regex.Unescape(match.Groups[2].Value);
 
                     if (!string.IsNullOrEmpty(toolTip))
                     {
@@ -1087,8 +1088,8 @@ private void TriggerFormLoadEvent(Form form, string formKey)
             {
                 CollectMenuStripTexts(menuStrip, controlsDict);
             }
-            // 排除所有派生自 ContainerControl 的类型
-            else if (!_redundantContainerTypes.Any(t => t.IsAssignableFrom(control.GetType())))
+            // 排除所有派生自 ContainerControl 的类型（窗体本身除外，其标题要导出）
+            else if (control is Form || !_redundantContainerTypes.Any(t => t.IsAssignableFrom(control.GetType())))
             {
                 ProcessControl(control, controlsDict);
             }
@@ -1519,10 +1520,8 @@ private void TriggerFormLoadEvent(Form form, string formKey)
             OrderedDictionary enumInfo = new OrderedDictionary();
             foreach (var enumValue in Enum.GetValues(enumType))
             {
-                // The unboxing cast requires the enum's underlying type to be int; other
-                // underlying types make this cast throw. Keys are numeric values, for example
-                // "0=None".
-                enumInfo[((int)enumValue).ToString()] = enumValue.ToString();
+                // Keys are numeric values of any underlying type, for example "0=None".
+                enumInfo[Convert.ToInt64(enumValue).ToString()] = enumValue.ToString();
             }
             return new KeyValuePair<string, OrderedDictionary>(enumType.Name, enumInfo);
         }

@@ -365,9 +365,9 @@ namespace Renlevik
         }
         
         /// <summary>
-        /// Keys are the component name plus "." plus the property name, e.g. "grid1.Width". A null
-        /// component name gives keys such as ".Width". Each call builds fresh descriptors, so the
-        /// current language applies.
+        /// Keys are the component name plus "." plus the property name, e.g. "grid1.Width", with
+        /// ".Category" or ".Description" added for those texts. A null component name gives keys
+        /// such as ".Width". Each call builds fresh descriptors, so the current language applies.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
@@ -386,8 +386,8 @@ namespace Renlevik
                 
                 // Erstelle einen schlüssel basierend auf der Komponente
                 string displayNameKey = compName + "." + prop.Name;
-                string categoryKey = compName + "." + prop.Name;
-                string descriptionKey = compName + "." + prop.Name;
+                string categoryKey = compName + "." + prop.Name + ".Category";
+                string descriptionKey = compName + "." + prop.Name + ".Description";
                 
                 // Übersetze die Attribute
                 string displayName = LanguageManager.Translate(_pageName, displayNameKey, prop.DisplayName);

@@ -260,10 +260,9 @@ namespace Renlevik
 
             Type enumType = enumValue.GetType();
             // For example, MyNs.Mode.Enum with key "2" for the value whose number is 2. The enum's
-            // own name is the fallback. The (int) unboxing requires an enum whose underlying type
-            // is int.
+            // own name is the fallback, whatever the enum's underlying type.
             string section = enumType.FullName + ".Enum";
-            return Translate(section, ((int)enumValue).ToString(), enumValue.ToString());
+            return Translate(section, Convert.ToInt64(enumValue).ToString(), enumValue.ToString());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -79,9 +79,8 @@ namespace Renlevik
                 // member name.
                 string translationKey = _pageName + ".Enums." + _enumName;
                 // The translation item key is the enum's underlying number, so renaming an enum
-                // member keeps its translation but renumbering it does not. The cast assumes the
-                // enum is int-backed; any other underlying type throws here.
-                string itemKey = ((int)value).ToString();
+                // member keeps its translation but renumbering it does not.
+                string itemKey = Convert.ToInt64(value).ToString();
                 return LanguageManager.Translate(translationKey, itemKey, value.ToString());
             }
 
@@ -99,7 +98,7 @@ namespace Renlevik
                 foreach (var enumValue in Enum.GetValues(EnumType))
                 {
                     string translationKey = _pageName + ".Enums." + _enumName;
-                    string itemKey = ((int)enumValue).ToString();
+                    string itemKey = Convert.ToInt64(enumValue).ToString();
                     string translatedValue = LanguageManager.Translate(translationKey, itemKey, enumValue.ToString());
 
                     if (stringValue == translatedValue)
