@@ -117,5 +117,32 @@ namespace Tests
                 Assert.Equal(1, calls);
             }
         }
+
+        [Fact]
+        public void WeldTextOfADataTextIsEdited()
+        {
+            BarDiagram d = Z();
+            DataTextShape weld = new DataTextShape(new TextLable("焊缝1", new PointF(10, 40), 0, 1, new Tuple<int, int>(3, 0)));
+            d.Shapes.Add(weld);
+            int calls = 0;
+            using (FormJT form = BarDiagram.OpenWindow(d, (jt, flag) => calls++))
+            using (Timer close = new Timer { Interval = 300 })
+            {
+                // A message box from a failed edit is closed so the test goes on.
+                close.Tick += (s, e) => Application.OpenForms.OfType<Form>().Where(f => f != form).ToList().ForEach(f => f.Close());
+                close.Start();
+                form.Show();
+                TextBox box = form.Controls.OfType<TextBox>().Single();
+                Point at = FirstLabel(d, form.ClientSize);
+                LiaopaiTests.Mouse(form, "OnMouseDown", MouseButtons.Left, at.X, at.Y);
+                for (int i = 0; i < 3; i++)
+                    Enter(box);
+                Assert.Equal("焊缝1", box.Text);
+                box.Text = "焊缝2";
+                Enter(box);
+                Assert.Equal("焊缝2", weld.Text.Text);
+                Assert.Equal(1, calls);
+            }
+        }
     }
 }

@@ -123,6 +123,44 @@ namespace Tests
         }
 
         [Fact]
+        public void LegacyPlateKeepsItsNotesAndStraightPoints()
+        {
+            FStream f = new FStream();
+            f.WriteByte(2);
+            f.WriteByte(0);
+            foreach (string s in new[] { "", "", "" })
+                f.WriteText(s, Encoding.Unicode);
+            f.WriteInt32(45);
+            f.WriteInt32(20);
+            f.WriteByte(0);
+            f.WriteInt32(1);
+            f.WriteBool(false);
+            f.WriteBool(true);
+            // Up, then left in a line whose middle point is a hair higher.
+            f.WriteInt32(4);
+            foreach (int[] p in new[] { new[] { 600, 301 }, new[] { 600, 1 }, new[] { 300, 0 }, new[] { 0, 1 } })
+            {
+                f.WriteByte(0);
+                f.WriteInt32(p[0]);
+                f.WriteInt32(p[1]);
+            }
+            f.WriteInt32(0);
+            f.WriteInt32(0);
+            f.WriteInt32(0);
+            f.WriteInt32(2);
+            f.WriteText("注一", Encoding.Unicode);
+            f.WriteInt32(5);
+            f.WriteInt32(10);
+            f.WriteText("注二", Encoding.Unicode);
+            f.WriteInt32(5);
+            f.WriteInt32(30);
+
+            BarDiagram d = BarDiagram.ReadData(f.ToArray());
+            Assert.Equal(0, d.Shapes.GetSteels()[0].mVertexs[2].Angle);
+            Assert.Equal(new[] { "注一", "注二" }, d.Shapes.OfType<TextShape>().Select(t => t.Text.Text));
+        }
+
+        [Fact]
         public void SixGTextIsRead()
         {
             BarDiagram d = BarDiagram.ReadData("11 10 10 60 10 60 40 100 40/2100,200,300/5火焰切1b,90,-90,1");
@@ -131,6 +169,24 @@ namespace Tests
             Assert.Equal(new[] { "100", "200", "300" }, d.GetCD());
             Assert.Equal(new sbyte[] { -3, 1 }, new[] { s.mStartType, s.mEndType });
             Assert.Equal(new[] { 90, -90 }, new[] { s.mVertexs[1].Angle, s.mVertexs[2].Angle });
+        }
+
+        [Fact]
+        public void SixGTextWithTextsAndShortSectionsIsRead()
+        {
+            BarDiagram d = BarDiagram.ReadData("11 10 10 60 10 60 40 100 40/2100,200,300/4注 30 50 0 1/5火焰切1b,90,-90,1");
+            Assert.Equal("注", Assert.Single(d.Shapes.OfType<DataTextShape>()).Text.Text);
+            Assert.Equal(new sbyte[] { -3, 1 }, new[] { d.Shapes.GetSteels()[0].mStartType, d.Shapes.GetSteels()[0].mEndType });
+            // The end field and the last bulge field are left out.
+            d = BarDiagram.ReadData("11 10 10 60 10 60 40 100 40/2100,200,300/5火焰切1b,90,-90/70,0");
+            Assert.Equal(new[] { 90, -90 }, new[] { d.Shapes.GetSteels()[0].mVertexs[1].Angle, d.Shapes.GetSteels()[0].mVertexs[2].Angle });
+        }
+
+        [Fact]
+        public void CornerBuilderTakesAStraightBarAndDecimalLengths()
+        {
+            Assert.Equal(new[] { "1000" }, CreateJtu.CrateJtu_ZY_new("", "", "", "", new[] { "1000" }, null).GetCD());
+            Assert.Equal(new[] { "200.5", "1000", "300" }, CreateJtu.CrateJtu_ZY_new("90,200.5", "", "90,300", "", new[] { "1000" }, null).GetCD());
         }
 
         [Fact]
@@ -195,6 +251,11 @@ namespace Tests
             Assert.Equal("-1缷KK,111缷30,500缷60,333缷END", d.GetBJJG());
             Assert.Equal("变形钢板的角度个数与钢板数据的角度个数不相同，添加失败！", BarDiagram.SetSteelAngle(d, new float[] { 30 }));
             Assert.Equal("变形写入角度的节头有且只有一块板", BarDiagram.SetSteelAngle(new BarDiagram(), new float[] { 30 }));
+            // A straight run joins its lengths; a letter length stays apart.
+            BarDiagram.SetSteelAngle(d, new float[] { 0, 90, 0 });
+            Assert.Equal("-1缷KK,611缷90,333缷END", d.GetBJJG());
+            d.SetCD(new[] { "A", "", "" });
+            Assert.Equal("-1缷KK,A缷0,500缷90,333缷END", d.GetBJJG());
             d.SetLineDotted();
             Assert.Contains("/13 ", d.GetStr());
             d.SetLineDotted();
@@ -211,9 +272,22 @@ namespace Tests
             Vertex bend = d.Shapes.GetSteels()[0].mVertexs[1];
             Assert.Equal(1, bend.AngState);
             Assert.Equal(0, u.Shapes.GetSteels()[0].mVertexs[1].AngState);
+            Assert.Contains(bend.X + "," + bend.Y + ",0,", d.GetStr());
             CreateJtu.ChangeAngle(new[] { "45°" }, ref d);
             Assert.Equal(45, bend.Angle);
             Assert.Equal("300缷45,500缷0", d.GetBJJG());
+        }
+
+        [Fact]
+        public void NewLengthsRefreshTheWeldText()
+        {
+            BarDiagram d = CreateJtu.CreateJtu_point(new[] { "300", "500" }, new float[] { 0, 0, 300, 300, 800, 300 }, new[] { "", "", "" }, null);
+            DataTextShape weld = new DataTextShape(new TextLable("焊缝文字", new PointF(5, 40), 0, 1, new Tuple<int, int>(3, 2)));
+            d.Shapes.Add(new DataTextShape(new TextLable("焊縫文字", new PointF(5, 50), 0, 1, new Tuple<int, int>(3, 0))));
+            d.Shapes.Add(new DataTextShape(new TextLable("30〒カ", new PointF(5, 60), 0, 1, new Tuple<int, int>(3, 1))));
+            d.Shapes.Add(weld);
+            d.SetCD(new[] { "400" });
+            Assert.Equal("200", weld.Text.Text);
         }
 
         [Fact]

@@ -332,8 +332,6 @@ namespace DrawShape
                 }
 
                 int qc = a.ReadInt32();
-                TextShape q = new TextShape();
-                q.FontSize = 9;
                 for (int j = 0; j < qc; j++)
                 {
                     TextLable tl = new TextLable();
@@ -341,9 +339,10 @@ namespace DrawShape
                     tl.Point.X = a.ReadInt32();
                     tl.Point.Y = a.ReadInt32();
                     tl.Color = Color.Black;
-                }
-                if (qc > 0)
+                    TextShape q = new TextShape(tl);
+                    q.FontSize = 9;
                     Shapes.Add(q);
+                }
 
 
                 if (version > 0)
@@ -441,7 +440,7 @@ namespace DrawShape
                                 }
                                 // Wraps the difference into the ±180 range.
                                 if (angle > 180)
-                                    angle = 180 - angle;
+                                    angle = angle - 360;
                                 else if (angle < -180)
                                     angle = 360 + angle;
                                 // Rounds to a multiple of 5: 87 → 85, 88 → 90. A negative value
@@ -452,11 +451,10 @@ namespace DrawShape
                                     angle = angle / 5 * 5;
                                 s.mVertexs[j].AngState = 0;
                                 s.mVertexs[j].Angle = angle;
-                                // pre moves forward only when the angle was computed here.
-                                pre = p;
                             }
                             c++;
                         }
+                        pre = new Point(s.mVertexs[j].X, s.mVertexs[j].Y);
                     }
                 }
             }
@@ -699,8 +697,8 @@ namespace DrawShape
             string[] shapes = textinformation.Split(new char[] { '/' });
 
             #region  钢板
-            // Type "1" sections treat every entry in Shapes as a SteelShape, so plate sections
-            // must come before any others.
+            // Type "1" sections treat the first GetSteels().Count entries of Shapes as the plates,
+            // so plate sections must come before any others.
             if (type == "1")
             {
                 for (int i2 = 0; i2 < shapes.Length; i2++)
@@ -763,7 +761,7 @@ namespace DrawShape
                         // total is the flat index of the first vertex of the current plate in the
                         // comma list.
                         int total = 0;
-                        for (int j2 = 0; j2 < Shapes.Count; j2++)
+                        for (int j2 = 0; j2 < Shapes.GetSteels().Count; j2++)
                         {
                             for (int i = 0; i < (Shapes[j2] as SteelShape).mVertexs.Length; i++)
                             {
@@ -785,9 +783,9 @@ namespace DrawShape
                         string c = shapes[i2].Substring(1);
                         string[] cs = c.Split(new char[] { ',' });
                         (Shapes[0] as SteelShape).mStartType = SteelShape.getDuanbuType(cs[0], ref (Shapes[0] as SteelShape).StartCD);
-                        (Shapes[Shapes.Count - 1] as SteelShape).mEndType = SteelShape.getDuanbuType(cs[cs.Length - 1], ref (Shapes[Shapes.Count - 1] as SteelShape).EndCD);
+                        (Shapes[Shapes.GetSteels().Count - 1] as SteelShape).mEndType = SteelShape.getDuanbuType(cs[cs.Length - 1], ref (Shapes[Shapes.GetSteels().Count - 1] as SteelShape).EndCD);
                         int total = 0;
-                        for (int j2 = 0; j2 < Shapes.Count; j2++)
+                        for (int j2 = 0; j2 < Shapes.GetSteels().Count; j2++)
                         {
                             for (int i = 0; i < (Shapes[j2] as SteelShape).mVertexs.Length; i++)
                             {
@@ -810,7 +808,7 @@ namespace DrawShape
                                 }
                                 else
                                 {
-                                    if (cs.Length >= (i + total))
+                                    if (cs.Length > (i + total))
                                     {
                                         if (Enum.IsDefined(typeof(JtType), cs[i + total]))
                                         {
@@ -837,11 +835,11 @@ namespace DrawShape
                         string c = shapes[i2].Substring(1);
                         string[] cs = c.Split(new char[] { ',' });
                         int total = 0;
-                        for (int j2 = 0; j2 < Shapes.Count; j2++)
+                        for (int j2 = 0; j2 < Shapes.GetSteels().Count; j2++)
                         {
                             for (int i = 0; i < (Shapes[j2] as SteelShape).mVertexs.Length - 1; i++)
                             {
-                                if (cs.Length >= (i + total))
+                                if (cs.Length > (i + total))
                                 {
                                     if (cs[i + total] != "")
                                     {
@@ -877,7 +875,7 @@ namespace DrawShape
                 }
 
                 //第一张板的尽头加一条直线
-                if (Shapes.Count > 1)
+                if (Shapes.GetSteels().Count > 1)
                 {
                     Vertex v = new Vertex(0, 0, 0, null);
                     v.X = (Shapes[1] as SteelShape).mVertexs[0].X;
@@ -887,7 +885,7 @@ namespace DrawShape
                     (Shapes[0] as SteelShape).mVertexs = td.ToArray();
                     Joint jt = new Joint(1, "END", true);
                     (Shapes[0] as SteelShape).mVertexs[(Shapes[0] as SteelShape).mVertexs.Length - 1].JieTous.Add(jt);
-                    for (int i2 = 1; i2 < Shapes.Count; i2++)
+                    for (int i2 = 1; i2 < Shapes.GetSteels().Count; i2++)
                     {
                         int h = (Shapes[i2] as SteelShape).mVertexs[0].X;
                         for (int i1 = 0; i1 < (Shapes[i2] as SteelShape).mVertexs.Length; i1++)
@@ -900,7 +898,7 @@ namespace DrawShape
                 #region 处理间隙节头点
                 // Same gap-joint folding as in readDataV1: a middle vertex with a single LX == 1
                 // joint hands it to the previous vertex and is removed.
-                for (int i2 = 0; i2 < Shapes.Count; i2++)
+                for (int i2 = 0; i2 < Shapes.GetSteels().Count; i2++)
                 {
                     int i1 = 0;
                     while (i1 < (Shapes[i2] as SteelShape).mVertexs.Length)
@@ -1205,7 +1203,7 @@ namespace DrawShape
                                 }
                                 else
                                 {
-                                    if (cs.Length >= (i + total))
+                                    if (cs.Length > (i + total))
                                     {
                                         if (!getType((Shapes[j2] as SteelShape).mVertexs[i].JieTous, cs[i + total]))
                                         {
@@ -1251,7 +1249,7 @@ namespace DrawShape
                         {
                             for (int i = 0; i < (Shapes[j2] as SteelShape).mVertexs.Length - 1; i++)
                             {
-                                if (cs.Length >= (i + total))
+                                if (cs.Length > (i + total))
                                 {
                                     if (cs[i + total] != "")
                                     {
@@ -1389,7 +1387,7 @@ namespace DrawShape
                     {
                         for (int i = 0; i < Shapes.GetSteels()[j2].mVertexs.Length - 1; i++)
                         {
-                            if (marks.Length >= i + total)
+                            if (marks.Length > i + total)
                             {
                                 if (marks[i + total] != "0")
                                 {
@@ -1419,9 +1417,9 @@ namespace DrawShape
             {
                 Joint jt = new Joint(1, System.Text.RegularExpressions.Regex.Match(a, @"[^0-9^-]+").Value, true);
                 if (System.Text.RegularExpressions.Regex.IsMatch(a, @"^.*[0-9]ension.*$"))
-                    jt.Diameter = int.Parse(System.Text.RegularExpressions.Regex.Match(a, @"^.*([0-9]+)ension.*$").Value);
+                    jt.Diameter = int.Parse(System.Text.RegularExpressions.Regex.Match(a, @"^.*?([0-9]+)ension.*$").Groups[1].Value);
                 if (System.Text.RegularExpressions.Regex.IsMatch(a, @"^.*[0-9]q.*$"))
-                    jt.CD = int.Parse(System.Text.RegularExpressions.Regex.Match(a, @"^.*q([0-9]+)[^0-9]*$").Value);
+                    jt.CD = int.Parse(System.Text.RegularExpressions.Regex.Match(a, @"^.*?([0-9]+)q.*$").Groups[1].Value);
                 JieTous.Add(jt);
                 return true;
             }
@@ -2011,7 +2009,7 @@ namespace DrawShape
                         po = dir > 0 ? -2 : 1;
                     p3 = new PointF(p3.X + 8 * xx0, p3.Y + yy0 * 8 + po);
                     fx = fx + ((int)p3.X).ToString() + "," + ((int)p3.Y).ToString() + "縲・";
-                    fx = fx + v.X + "," + v.Y + "0," + (int)(v.X + xx * 8) + "," + (int)(v.Y + yy * 8);
+                    fx = fx + v.X + "," + v.Y + ",0," + (int)(v.X + xx * 8) + "," + (int)(v.Y + yy * 8);
                 }
                 else if (s.mVertexs[i].AngState == 2)//上
                 {
@@ -2030,7 +2028,7 @@ namespace DrawShape
                         po = dir > 0 ? -2 : 1;
                     p3 = new PointF(p3.X + 8 * xx0, p3.Y + yy0 * 8 + po);
                     fx = fx + ((int)p3.X).ToString() + "縲・" + ((int)p3.Y).ToString() + ",0,";
-                    fx = fx + v.X + "," + v.Y + ",0" + (int)(v.X - xx3 * 8) + "," + (int)(v.Y - yy3 * 8);
+                    fx = fx + v.X + "," + v.Y + ",0," + (int)(v.X - xx3 * 8) + "," + (int)(v.Y - yy3 * 8);
                 }
                 else if (s.mVertexs[i].AngState == 3)//交叉下
                 {
@@ -2409,13 +2407,15 @@ namespace DrawShape
             {
                 // A zero bend joins two lengths: cd[i+1] += cd[i]. Example: lengths 100,200,300
                 // with angles 90,0,45 become 100,500 with angles 90,45.
-                // The last angle closes the bar and has no next length to join.
+                // The last angle closes the bar and has no next length to join. Lengths that are
+                // not whole numbers are not joined.
                 for (int i = 0; i < cdList.Count - 1; i++)
                 {
-                    if (jdList[i] == "0")
+                    int cd0, cd1;
+                    if (jdList[i] == "0" && int.TryParse(cdList[i], out cd0) && int.TryParse(cdList[i + 1], out cd1))
                     {
                         jdList.RemoveAt(i);
-                        cdList[i + 1] = (int.Parse(cdList[i + 1]) + int.Parse(cdList[i])).ToString();
+                        cdList[i + 1] = (cd1 + cd0).ToString();
                         cdList.RemoveAt(i);
                         i--;
                     }
@@ -2829,7 +2829,7 @@ namespace DrawShape
                             // that angle.
                             if (Math.Abs(aPoint2P1) >= 40 && Math.Abs(aPoint2P1) <= 65)
                             {
-                                if (strs[1].Contains("〒カ")) aPoint2P1 = int.Parse(System.Text.RegularExpressions.Regex.Match(strs[1], "[0-9]+〒カ").ToString());
+                                if (strs[1].Contains("〒カ")) aPoint2P1 = int.Parse(System.Text.RegularExpressions.Regex.Match(strs[1], "[0-9]+(?=〒カ)").ToString());
                                 int l = int.Parse(v0.length.Text);
                                 PointF p = DrawingHelper.AngleToVector(aPoint2P1);
                                 p = new PointF(p.X * l, p.Y * l);
@@ -3538,7 +3538,7 @@ namespace DrawShape
                         {
                             tm.Text = EditBox.Text;
 
-                            if (tm.Text.IndexOf("焊缝") != -1)
+                            if (tm.Text.IndexOf("焊缝") != -1 && mBjxShape is SteelShape)
                             {
                                 (mBjxShape as SteelShape).SetTextMarks(tm, jt);
                             }

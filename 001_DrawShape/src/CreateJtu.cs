@@ -67,7 +67,7 @@ namespace DrawShape
                 // they still take part in the scaling.
                 if (Regex.Match(array[2 * j + 1], "^[-\\d.]+$").Success)
                 {
-                    int item2 = Convert.ToInt32(array[2 * j + 1]);
+                    int item2 = (int)Convert.ToDouble(array[2 * j + 1]);
                     list2.Add(item2);
                 }
                 else
@@ -79,8 +79,8 @@ namespace DrawShape
             // by the part count and floored at 1, so it always lands in [1, cap]. For example
             // lengths 200 and 500 give 1.5. With at most 4 parts that is capped to 1, and with 6
             // parts it stays 1.5.
-            float num3 = (float)list2.Max() * 1f / (float)list2.Min() - 1f;
-            int num4 = list2.Max() - list2.Min();
+            float num3 = (list2.Count == 0) ? 0f : ((float)list2.Max() * 1f / (float)list2.Min() - 1f);
+            int num4 = (list2.Count == 0) ? 0 : (list2.Max() - list2.Min());
             // Base drawn segment length. It is shorter when either side has more than 4 entries (2
             // or more pairs), so long chains still fit.
             int num5 = (Math.Max(al.Length, ar.Length) > 4) ? 15 : 20;
@@ -652,7 +652,7 @@ namespace DrawShape
                         if (item2 != "" && num7 == list3.Count - 1)
                         {
                             jieTou6 = new Joint(1, item2, true);
-                            if (db_L[0] == "坡口0" || db_L[0] == "坡口1" || db_L[0] == "坡口2" || db_L[0] == "坡口切" || db_L[0] == "发泡切")
+                            if (db_R[0] == "坡口0" || db_R[0] == "坡口1" || db_R[0] == "坡口2" || db_R[0] == "坡口切" || db_R[0] == "发泡切")
                             {
                                 jieTou6.IsDraw = false;
                             }
@@ -982,9 +982,9 @@ namespace DrawShape
                     }
                     float num15 = list3[0].Y;
                     float num16 = list3[0].Y;
-                    Panel component = new Panel();
-                    Graphics graphics = component.CreateGraphics();
-                    Font font = new Font("宋体", 9f);
+                    using Panel component = new Panel();
+                    using Graphics graphics = component.CreateGraphics();
+                    using Font font = new Font("宋体", 9f);
                     num = (float)list3[0].X;
                     num2 = (float)list3[0].X;
                     for (int num17 = 0; num17 < list3.Count; num17++)
@@ -2246,7 +2246,7 @@ namespace DrawShape
                     Match match = Regex.Match(text, "^([^R]+)(R\\S+$|\\S+$)");
                     list.Add(match.Groups["1"].Value);
                     list.Add((match.Groups["1"].Value == "") ? "请设置缺角焊缝" : match.Groups["2"].Value);
-                    list.Add((match.Groups["2"].Value == "") ? "R0" : match.Groups["3"].Value);
+                    list.Add((match.Groups["2"].Value == "") ? "R0" : match.Groups["2"].Value);
                     parts = list.ToArray();
                 }
             }
@@ -2348,6 +2348,7 @@ namespace DrawShape
                         {
                             if (i != 0 || k != 0)
                             {
+                                length = vertex.JieTous[k].length;
                                 if ((k + 1) % 2 == 0 && length.Text != null && length.Text != "")
                                 {
                                     vertex.JieTous[k].length.dPoint = new PointF(length.dPoint.X, length.dPoint.Y - 10f);
@@ -2420,11 +2421,12 @@ namespace DrawShape
                         {
                             Panel panel = new Panel();
                             using (Graphics graphics = panel.CreateGraphics())
+                            using (Font font = new Font("宋体", 9f))
                             {
                                 float num5 = 0f;
                                 float num6 = 0f;
                                 int num7 = 8;
-                                SizeF sizeF = DrawingHelper.MeasureText(texts[i], graphics, new Font("宋体", 9f));
+                                SizeF sizeF = DrawingHelper.MeasureText(texts[i], graphics, font);
                                 num5 = sizeF.Width + 3f;
                                 num6 = sizeF.Height;
                                 bool useDeduction = true;
