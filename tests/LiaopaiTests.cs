@@ -220,5 +220,82 @@ namespace Tests
                 Assert.Equal(new[] { a, b }, p.MemberS);
             }
         }
+
+        [Fact]
+        public void DataBoxTextIsKeptWhenDrawnInTheOtherLanguage()
+        {
+            using (new CoverForm("", 11.81f, 0))
+            using (Bitmap bmp = new Bitmap(200, 100))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                LaPai_String s = new LaPai_String(new PointF(0, 0), new PointF(160, 40), " 123456");
+                s.Draw(g, 1);
+                Assert.Equal(" 123456", s.Text);
+            }
+        }
+
+        [Fact]
+        public void DataBoxWithNoHeightIsDrawn()
+        {
+            using (new CoverForm("", 11.81f, 1))
+            using (Bitmap bmp = new Bitmap(200, 100))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                LaPai_String s = new LaPai_String(new PointF(0, 0), new PointF(160, 40), "文字");
+                s.mmHeigth = 0;
+                s.Draw(g, 1);
+            }
+        }
+
+        [Fact]
+        public void MinusKeepsTheTextSizeAboveZero()
+        {
+            using (CoverForm form = new CoverForm("", 11.81f, 1))
+            {
+                form.Show();
+                LaPaiPanel p = Panel(form);
+                LaPai_String1 l = new LaPai_String1(new PointF(0, 0), "甲乙") { Font = new Font("宋体", 2.5f, FontStyle.Italic) };
+                Place(p, l, 50, 40);
+                for (int i = 0; i < 4; i++)
+                    Key(p, Keys.Subtract);
+                Assert.Equal(0.5f, l.Font.Size);
+                Key(p, Keys.Add);
+                Assert.True(l.Font.Italic);
+            }
+        }
+
+        [Fact]
+        public void DeletedMemberIsNoLongerSelected()
+        {
+            using (CoverForm form = new CoverForm("", 11.81f, 1))
+            {
+                form.Show();
+                LaPaiPanel p = Panel(form);
+                Place(p, new LaPai_String1(new PointF(0, 0), "甲乙"), 50, 40);
+                Key(p, Keys.Delete);
+                Key(p, Keys.Control | Keys.C);
+                Assert.Null(p.ShowMember);
+                Assert.Same(p.CRegBox, form.Controls.OfType<PropertyGrid>().Single().SelectedObject);
+            }
+        }
+
+        [Fact]
+        public void MiddleButtonPanDoesNotPlaceTheWaitingMember()
+        {
+            using (CoverForm form = new CoverForm("", 11.81f, 1))
+            {
+                form.Show();
+                LaPaiPanel p = Panel(form);
+                LaPaiMember a = new LaPai_Rectangle(new PointF(0, 0), new PointF(100, 60));
+                p.ShowMember = a;
+                Mouse(p, "OnMouseDown", MouseButtons.Middle, 100, 100);
+                Mouse(p, "OnMouseMove", MouseButtons.Middle, 150, 120);
+                Mouse(p, "OnMouseUp", MouseButtons.Middle, 150, 120);
+                Assert.Empty(p.MemberS);
+                Assert.Same(a, p.ShowMember);
+                Click(p, 20, 30);
+                Assert.Equal(new[] { a }, p.MemberS);
+            }
+        }
     }
 }

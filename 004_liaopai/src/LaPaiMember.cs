@@ -113,8 +113,8 @@ namespace liaopai
                 using (MemoryStream ms = new MemoryStream())
                 {
                     // Copying into a Bitmap lets any Image, including metafiles, be saved as PNG.
-                    System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(img);
-                    bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                    using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(img))
+                        bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
                     bytes = new byte[ms.Length];
                     ms.Position = 0;
                     ms.Read(bytes, 0, Convert.ToInt32(bytes.Length));
@@ -127,13 +127,12 @@ namespace liaopai
         private static System.Drawing.Image GetImageByBytes(byte[] bytes)
         {
             System.Drawing.Image image = null;
-            // The stream is disposed once FromStream returns, while GDI+ may still need the data
-            // behind the returned Image.
-            using (MemoryStream ms = new MemoryStream(bytes))
-            {
-                ms.Write(bytes, 0, bytes.Length);
-                image = System.Drawing.Image.FromStream(ms, true);
-            }
+            // The stream stays open for the life of the Image, since GDI+ reads from it when the
+            // Image is drawn or saved; it is read from the start.
+            MemoryStream ms = new MemoryStream(bytes);
+            ms.Write(bytes, 0, bytes.Length);
+            ms.Position = 0;
+            image = System.Drawing.Image.FromStream(ms, true);
             return image;
         }
     }
@@ -261,8 +260,8 @@ namespace liaopai
         }
 
         /// <summary>
-        /// True when pt lies within w of the segment sp-ep, with w of slack past each end. The
-        /// direction is divided by the length, so sp equal to ep gives NaN and returns true.
+        /// True when pt lies within w of the segment sp-ep, with w of slack past each end. When sp
+        /// equals ep the segment is a point, and pt must lie within w of it.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected bool find(PointF sp, PointF ep, PointF pt, float w)
@@ -274,6 +273,7 @@ namespace liaopai
             float wy = pt.Y - sp.Y;
 
             float dist = (float)Math.Sqrt(vx * vx + vy * vy);
+            if (dist == 0) return wx * wx + wy * wy <= w * w;
 
             vx /= dist;
             vy /= dist;

@@ -112,7 +112,7 @@ namespace liaopai
             //获取绘图环境
             Graphics gs = this.CreateGraphics();
             // The buffer and the Graphics from CreateGraphics are allocated on every redraw and
-            // not disposed here.
+            // disposed once the buffer is rendered.
             myBuffer1 = BufferedGraphicsManager.Current.Allocate(gs, this.ClientRectangle);
 
             //清空画布
@@ -122,7 +122,7 @@ namespace liaopai
             
             GraphicsContainer gc = myBuffer1.Graphics.BeginContainer();
 
-            myBuffer1.Graphics.FillRectangle(new SolidBrush(Color.White), 0, 0, this.CRegBox.width * ZoomNum, this.CRegBox.height * ZoomNum);//显示白色范围
+            myBuffer1.Graphics.FillRectangle(Brushes.White, 0, 0, this.CRegBox.width * ZoomNum, this.CRegBox.height * ZoomNum);//显示白色范围
 
             //显示辅助线 
             float[] posX = new float[] { 5, LaPaiPanel.bianju, this.CRegBox.width - LaPaiPanel.bianju, this.CRegBox.width - 5 };
@@ -158,12 +158,15 @@ namespace liaopai
                 // The rubber-band frame appears only once the press and current points differ.
                 if (w > 0 || h > 0)
                 {
-                    myBuffer1.Graphics.DrawRectangle(new Pen(Color.FromArgb(105, 105, 105), 2), x * ZoomNum, y * ZoomNum, w * ZoomNum, h * ZoomNum);
+                    using (Pen pen = new Pen(Color.FromArgb(105, 105, 105), 2))
+                        myBuffer1.Graphics.DrawRectangle(pen, x * ZoomNum, y * ZoomNum, w * ZoomNum, h * ZoomNum);
                 }
             }
             myBuffer1.Graphics.EndContainer(gc);
             //将缓冲的图在屏幕上绘制
             myBuffer1.Render();
+            myBuffer1.Dispose();
+            gs.Dispose();
         }
 
         public void ShowAll()
@@ -374,7 +377,8 @@ namespace liaopai
             if (propertyGrid != null)
                 propertyGrid.SelectedObject = propertyGrid.SelectedObject;
                 
-            if (showMember != null)
+            // Only the left button puts a member down; releasing the middle button ends a pan.
+            if (showMember != null && e.Button == MouseButtons.Left)
             {
                 if (showMember is LaPai_SelRect)
                 {
@@ -589,38 +593,38 @@ namespace liaopai
         public void OpenFile(string path)
         {
             MemberS = new List<LaPaiMember>();
-            FileStream f = new FileStream(path, FileMode.Open);
-            int a = inFile.ReadInt32(f);
-            this.CRegBox = new CRegBox(f);
-
-            int s = inFile.ReadInt32(f);
-            for (int i = 0; i < s; i++)
+            using (FileStream f = new FileStream(path, FileMode.Open))
             {
-                // Each member starts with its type tag (1 line, 2 rectangle, 3 string, 4 image, 5
-                // String1). An unknown tag adds nothing and reads no data, so the rest of the file
-                // would be read out of step.
-                int a1 = inFile.ReadInt32(f);
-                switch (a1)
+                int a = inFile.ReadInt32(f);
+                this.CRegBox = new CRegBox(f);
+
+                int s = inFile.ReadInt32(f);
+                for (int i = 0; i < s; i++)
                 {
-                    case 1:
-                        MemberS.Add(new LaPai_Line(f));
-                        break;
-                    case 2:
-                        MemberS.Add(new LaPai_Rectangle(f));
-                        break;
-                    case 3:
-                        MemberS.Add(new LaPai_String(f));
-                        break;
-                    case 4:
-                        MemberS.Add(new LaPai_Image(f));
-                        break;
-                    case 5:
-                        MemberS.Add(new LaPai_String1(f));
-                        break;
+                    // Each member starts with its type tag (1 line, 2 rectangle, 3 string, 4 image,
+                    // 5 String1). An unknown tag adds nothing and reads no data, so the rest of the
+                    // file would be read out of step.
+                    int a1 = inFile.ReadInt32(f);
+                    switch (a1)
+                    {
+                        case 1:
+                            MemberS.Add(new LaPai_Line(f));
+                            break;
+                        case 2:
+                            MemberS.Add(new LaPai_Rectangle(f));
+                            break;
+                        case 3:
+                            MemberS.Add(new LaPai_String(f));
+                            break;
+                        case 4:
+                            MemberS.Add(new LaPai_Image(f));
+                            break;
+                        case 5:
+                            MemberS.Add(new LaPai_String1(f));
+                            break;
+                    }
                 }
             }
-
-            f.Close();
             SelectObj = null;
             showMember = null;
             ShowAll();
@@ -719,15 +723,13 @@ namespace liaopai
                     LaPai_String1 l = (LaPai_String1)SelectObj;
                     if (keyData == Keys.Add || keyData == Keys.Oemplus)
                     {
-                        // The size can reach zero or below on repeated minus, and the Font
-                        // constructor throws for that.
-                        l.Font = new Font(l.Font.FontFamily, l.Font.Size + 1);
+                        l.Font = new Font(l.Font.FontFamily, l.Font.Size + 1, l.Font.Style);
                         propertyGrid.SelectedObject = selectObj;
                         Draw();
                     }
-                    else if (keyData == Keys.Subtract || keyData == Keys.OemMinus)
+                    else if ((keyData == Keys.Subtract || keyData == Keys.OemMinus) && l.Font.Size > 1)
                     {
-                        l.Font = new Font(l.Font.FontFamily, l.Font.Size - 1);
+                        l.Font = new Font(l.Font.FontFamily, l.Font.Size - 1, l.Font.Style);
                         propertyGrid.SelectedObject = selectObj;
                         Draw();
                     }
@@ -766,6 +768,8 @@ namespace liaopai
                     int index = MemberS.IndexOf(SelectObj);
                     if (MemberS.Remove(SelectObj))
                         AddStep(new DEL(MemberS, SelectObj, index));
+                    SelectObj.Sele = false;
+                    SelectObj = null;
                 }
                 Draw();
             }

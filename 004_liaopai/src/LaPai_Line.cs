@@ -45,12 +45,12 @@ public class LaPai_Line : LaPaiMember
 	
 	public override void Draw(Graphics g, float z)
 	{
-		g.DrawLine(new Pen(Color.Black, 1f), Spoint.X * z, Spoint.Y * z, Epoint.X * z, Epoint.Y * z);
+		g.DrawLine(Pens.Black, Spoint.X * z, Spoint.Y * z, Epoint.X * z, Epoint.Y * z);
 		
 		if (Sele)
 		{
-			g.DrawRectangle(new Pen(Color.Black, 1f), Spoint.X * z - 3f, Spoint.Y * z - 3f, 6f, 6f);
-			g.DrawRectangle(new Pen(Color.Black, 1f), Epoint.X * z - 3f, Epoint.Y * z - 3f, 6f, 6f);
+			g.DrawRectangle(Pens.Black, Spoint.X * z - 3f, Spoint.Y * z - 3f, 6f, 6f);
+			g.DrawRectangle(Pens.Black, Epoint.X * z - 3f, Epoint.Y * z - 3f, 6f, 6f);
 		}
 	}
 

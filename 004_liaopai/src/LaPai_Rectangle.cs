@@ -60,7 +60,7 @@ public class LaPai_Rectangle : LaPaiMember
 		float num4 = Epoint.Y * z;
 		if (linear == 0)
 		{
-			g.DrawRectangle(new Pen(Color.Black, 1f), num, num2, Math.Abs(num - num3), Math.Abs(num2 - num4));
+			g.DrawRectangle(Pens.Black, num, num2, Math.Abs(num - num3), Math.Abs(num2 - num4));
 			return;
 		}
 		if (linear == 1)
@@ -74,11 +74,12 @@ public class LaPai_Rectangle : LaPaiMember
 			};
 			pen.DashPattern = dashPattern;
 			g.DrawRectangle(pen, num, num2, Math.Abs(num - num3), Math.Abs(num2 - num4));
+			pen.Dispose();
 			return;
 		}
 		if (linear == 2)
 		{
-			g.DrawRectangle(new Pen(Color.Gray, 1f), num, num2, Math.Abs(num - num3), Math.Abs(num2 - num4));
+			g.DrawRectangle(Pens.Gray, num, num2, Math.Abs(num - num3), Math.Abs(num2 - num4));
 		}
 	}
 
@@ -93,14 +94,14 @@ public class LaPai_Rectangle : LaPaiMember
 		// squares. Example: Spoint (10,20), Epoint (30,60) at z=1 gives midpoints x=20, y=40.
 		float num5 = num + (num3 - num) * 0.5f;
 		float num6 = num2 + (num4 - num2) * 0.5f;
-		g.DrawRectangle(new Pen(Color.Black, 1f), num - 3f, num2 - 3f, 6f, 6f);
-		g.DrawRectangle(new Pen(Color.Black, 1f), num - 3f, num4 - 3f, 6f, 6f);
-		g.DrawRectangle(new Pen(Color.Black, 1f), num3 - 3f, num2 - 3f, 6f, 6f);
-		g.DrawRectangle(new Pen(Color.Black, 1f), num3 - 3f, num4 - 3f, 6f, 6f);
-		g.DrawRectangle(new Pen(Color.Black, 1f), num - 2f, num6 - 2f, 4f, 4f);
-		g.DrawRectangle(new Pen(Color.Black, 1f), num5 - 2f, num4 - 2f, 4f, 4f);
-		g.DrawRectangle(new Pen(Color.Black, 1f), num3 - 2f, num6 - 2f, 4f, 4f);
-		g.DrawRectangle(new Pen(Color.Black, 1f), num5 - 2f, num2 - 2f, 4f, 4f);
+		g.DrawRectangle(Pens.Black, num - 3f, num2 - 3f, 6f, 6f);
+		g.DrawRectangle(Pens.Black, num - 3f, num4 - 3f, 6f, 6f);
+		g.DrawRectangle(Pens.Black, num3 - 3f, num2 - 3f, 6f, 6f);
+		g.DrawRectangle(Pens.Black, num3 - 3f, num4 - 3f, 6f, 6f);
+		g.DrawRectangle(Pens.Black, num - 2f, num6 - 2f, 4f, 4f);
+		g.DrawRectangle(Pens.Black, num5 - 2f, num4 - 2f, 4f, 4f);
+		g.DrawRectangle(Pens.Black, num3 - 2f, num6 - 2f, 4f, 4f);
+		g.DrawRectangle(Pens.Black, num5 - 2f, num2 - 2f, 4f, 4f);
 	}
 
 	

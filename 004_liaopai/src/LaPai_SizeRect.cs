@@ -66,15 +66,15 @@ namespace liaopai
             float y2 = (float)Epoint.Y * z;
             float x3 = x1+(x2-x1)*0.5f;
             float y3 = y1 + (y2 - y1) * 0.5f;
-            g.DrawRectangle(new Pen(Color.Black,1), x1-3, y1-3, 6, 6);
-            g.DrawRectangle(new Pen(Color.Black,1), x1-3, y2-3, 6, 6);
-            g.DrawRectangle(new Pen(Color.Black,1), x2-3, y1-3, 6, 6);
-            g.DrawRectangle(new Pen(Color.Black,1), x2-3, y2-3, 6, 6);
+            g.DrawRectangle(Pens.Black, x1-3, y1-3, 6, 6);
+            g.DrawRectangle(Pens.Black, x1-3, y2-3, 6, 6);
+            g.DrawRectangle(Pens.Black, x2-3, y1-3, 6, 6);
+            g.DrawRectangle(Pens.Black, x2-3, y2-3, 6, 6);
 
-            g.DrawRectangle(new Pen(Color.Black,1), x1-2, y3-2, 4, 4);
-            g.DrawRectangle(new Pen(Color.Black,1), x3-2, y2-2, 4, 4);
-            g.DrawRectangle(new Pen(Color.Black,1), x2-2, y3-2, 4, 4);
-            g.DrawRectangle(new Pen(Color.Black,1), x3-2, y1-2, 4, 4);
+            g.DrawRectangle(Pens.Black, x1-2, y3-2, 4, 4);
+            g.DrawRectangle(Pens.Black, x3-2, y2-2, 4, 4);
+            g.DrawRectangle(Pens.Black, x2-2, y3-2, 4, 4);
+            g.DrawRectangle(Pens.Black, x3-2, y1-2, 4, 4);
         }
         /// <summary>
         /// A hit counts only near one of the four edges, not inside the box, so clicks inside still
@@ -158,7 +158,7 @@ namespace liaopai
             // w1=0.8 and the anchor is the new Epoint.X, which is unchanged because the left
             // handle moves only Spoint.
             float w1, h1;
-            Matrix ma = new Matrix();
+            Matrix ma = null;
             switch (i)
             {
                 case 0:
@@ -232,6 +232,8 @@ namespace liaopai
                     }
                     break;
             }
+            if (ma != null)
+                ma.Dispose();
         }
         /// <summary>
         /// Handle test order decides ties when handles overlap on very small boxes: corners win

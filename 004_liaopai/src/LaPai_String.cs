@@ -84,12 +84,12 @@ namespace liaopai
             for (int i = 1; i < rowcount; i++)
             {
                 y1 += dw__;
-                g.DrawLine(new Pen(Color.Gray, 1), x1, y1, Epoint.X * z, y1);
+                g.DrawLine(Pens.Gray, x1, y1, Epoint.X * z, y1);
             }
             for (int i = 0; i < wshis.Length - 1; i++)
             {
                 x1 += wshis[i] / dlek * z;
-                g.DrawLine(new Pen(Color.Gray, 1), x1, Spoint.Y * z, x1, Epoint.Y * z);
+                g.DrawLine(Pens.Gray, x1, Spoint.Y * z, x1, Epoint.Y * z);
             }
             // Both branches create the same font.
             Font fo = null;
@@ -113,9 +113,10 @@ namespace liaopai
                 {
                     float linew= wshis[j] / dlek * z;
                     RectangleF dw = new RectangleF(x1, y1+2, linew, dw__);
-                    g.DrawString(rw[j], fo, new SolidBrush(Color.Black), dw, sf);
+                    g.DrawString(rw[j], fo, Brushes.Black, dw, sf);
                     x1 += linew;
                 }
+                fo.Dispose();
                 y1 += dw__;
             }
         }
@@ -146,33 +147,38 @@ namespace liaopai
                     for (int j = 0; j < sw.Length; j++)
                     {
                         if (sw[j] != "")
-                            g.DrawString(sw[j], ss, new SolidBrush(Color.Black), new RectangleF(x1, y1, v, hg__), sf);
+                            g.DrawString(sw[j], ss, Brushes.Black, new RectangleF(x1, y1, v, hg__), sf);
                         x1 += v;
                     }
                     y1 += hg__;
                 }
+                ss.Dispose();
             }
-            else
+            else if (w1 > 0 && h1 > 0)
             {
                 // Measured at font size h1, then shrunk by the worse of the width and height
                 // ratios and capped at 30*z.
-                SizeF sizef = g.MeasureString(Text, new Font("宋体", h1));
+                SizeF sizef;
+                using (Font mfont = new Font("宋体", h1))
+                    sizef = g.MeasureString(Text, mfont);
                 float ws = sizef.Width > w1 ? w1 / (sizef.Width) : 1;
                 float hs = sizef.Height > h1 ? h1 / (sizef.Height) : 1;
-                // Assigning through Text reruns the trim and empty check on the converted string.
+                // Only the drawn string is converted; the stored text stays as entered.
+                string str = Text;
                 if (CoverForm.YuYanID!=1 && Regex.IsMatch(Text, @"(?<!\d)\d{5,}(?!\d)|\[\d{6}\]"))
-                    Text = YuYanZhuangHuan(Text, CoverForm.YuYanID);
+                    str = YuYanZhuangHuan(Text, CoverForm.YuYanID);
                 var gg = Color.Black;
                 foreach (var item in keyS)
                 {
-                    if (Text.Contains(item))
+                    if (str.Contains(item))
                     {
                         gg = Color.Crimson;
                         break;
                     }
                 }
-                var drawfont = new Font("宋体", Math.Min(h1 * Math.Min(hs, ws), 30 * z));
-                g.DrawString(Text, drawfont, new SolidBrush(gg), new RectangleF(x1, y1, w1, h1), sf);
+                using (var drawfont = new Font("宋体", Math.Min(h1 * Math.Min(hs, ws), 30 * z)))
+                using (var brush = new SolidBrush(gg))
+                    g.DrawString(str, drawfont, brush, new RectangleF(x1, y1, w1, h1), sf);
             }
             // Keyword elements get a style-2 box only when not selected; when selected, the
             // style-1 box and handles replace it.

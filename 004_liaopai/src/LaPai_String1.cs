@@ -23,15 +23,15 @@ namespace liaopai
             // shows twice.
             if (IsEdit) return;
             string str = (textShow == "" ? Text : textShow);
+            //多语言性
+            if (CoverForm.YuYanID != 1 && System.Text.RegularExpressions.Regex.IsMatch(str, @"[\u4e00-\u9fa5]"))
+                str = YuYanZhuangHuan(str, CoverForm.YuYanID);
             // The size is cached; the Text, Font and alignment setters clear it so the next draw
             // measures again.
             if (sizef.IsEmpty)
             {
                 sizef = LaPai_String_Edit.Measure(g, str, font);
             }
-            //多语言性
-            if (CoverForm.YuYanID != 1 && System.Text.RegularExpressions.Regex.IsMatch(str, @"[\u4e00-\u9fa5]"))
-                str = YuYanZhuangHuan(str, CoverForm.YuYanID);
 
             Brush brush = Brushes.Black;
             // Any keyS entry wrapped in 【】 turns the whole text crimson.

@@ -25,7 +25,8 @@ namespace liaopai
             LaPai_String_Edit.sFormat.SetMeasurableCharacterRanges(characterRanges);
             // An unbounded layout rectangle keeps the text from wrapping while measured.
             Region[] regionArray = g.MeasureCharacterRanges(text, font, new RectangleF(0.0f, 0.0f, float.MaxValue, float.MaxValue), LaPai_String_Edit.sFormat);
-            return regionArray[0].GetBounds(g).Size;
+            using (Region region = regionArray[0])
+                return region.GetBounds(g).Size;
         }
         internal static void DrawText(Graphics g, string text, Font font, Brush brush, PointF pt, SizeF size, StringAlignment alignment)
         {

@@ -92,12 +92,14 @@ namespace liaopai
         {
             Image i = this.Image;
             // With no image set, a bitmap from the startup folder is used when that file exists;
-            // it is loaded again on every draw.
+            // it is loaded again on every draw and released after it.
             if (this.Image == null && System.IO.File.Exists(Application.StartupPath + "\\图片路径\\3.bmp"))
                 i = new Bitmap(Application.StartupPath + "\\图片路径\\3.bmp");
             if (i == null)//仍为空则不绘制
                 return;
             g.DrawImage(i, Spoint.X * z, Spoint.Y * z, Width * z, Heigth * z);
+            if (i != this.Image)
+                i.Dispose();
             if (Sele)
             {
                 drawBox(g, z, 1);     //绘制虚线的锯齿矩形
