@@ -59,8 +59,10 @@ namespace Tests
             Assert.Equal(data, BarDiagram.WriteData(r));
         }
 
-        [Fact]
-        public void LegacyPlateStreamIsRead()
+        /// <summary>
+        /// A version 2 stream with one plate, up to the plate's vertex count.
+        /// </summary>
+        static FStream LegacyPlate()
         {
             FStream f = new FStream();
             f.WriteByte(2);
@@ -73,6 +75,13 @@ namespace Tests
             f.WriteInt32(1);
             f.WriteBool(false);
             f.WriteBool(true);
+            return f;
+        }
+
+        [Fact]
+        public void LegacyPlateStreamIsRead()
+        {
+            FStream f = LegacyPlate();
             f.WriteInt32(4);
             f.WriteByte(0);
             f.WriteInt32(10);
@@ -109,10 +118,17 @@ namespace Tests
             f.WriteBool(true);
             f.WriteByte(1);
             f.WriteBool(false);
-            f.WriteInt32(0);
+            f.WriteInt32(2);
+            foreach (string t in new[] { "注一", "注二" })
+            {
+                f.WriteText(t, Encoding.Unicode);
+                f.WriteInt32(5);
+                f.WriteInt32(10);
+            }
 
             BarDiagram d = BarDiagram.ReadData(f.ToArray());
             Assert.Equal(new[] { "A", "B1", "说明" }, new[] { d.Formula, d.Bianhao, d.Shuoming });
+            Assert.Equal(new[] { "注一", "注二" }, d.Shapes.OfType<TextShape>().Select(t => t.Text.Text));
             SteelShape s0 = Assert.Single(d.Shapes.GetSteels());
             Assert.Equal(3, s0.mVertexs.Length);
             Joint j = s0.mVertexs[0].JieTous[1];
@@ -123,19 +139,9 @@ namespace Tests
         }
 
         [Fact]
-        public void LegacyPlateKeepsItsNotesAndStraightPoints()
+        public void LegacyPlateStraightPointAfterABendIsStraight()
         {
-            FStream f = new FStream();
-            f.WriteByte(2);
-            f.WriteByte(0);
-            foreach (string s in new[] { "", "", "" })
-                f.WriteText(s, Encoding.Unicode);
-            f.WriteInt32(45);
-            f.WriteInt32(20);
-            f.WriteByte(0);
-            f.WriteInt32(1);
-            f.WriteBool(false);
-            f.WriteBool(true);
+            FStream f = LegacyPlate();
             // Up, then left in a line whose middle point is a hair higher.
             f.WriteInt32(4);
             foreach (int[] p in new[] { new[] { 600, 301 }, new[] { 600, 1 }, new[] { 300, 0 }, new[] { 0, 1 } })
@@ -144,20 +150,11 @@ namespace Tests
                 f.WriteInt32(p[0]);
                 f.WriteInt32(p[1]);
             }
-            f.WriteInt32(0);
-            f.WriteInt32(0);
-            f.WriteInt32(0);
-            f.WriteInt32(2);
-            f.WriteText("注一", Encoding.Unicode);
-            f.WriteInt32(5);
-            f.WriteInt32(10);
-            f.WriteText("注二", Encoding.Unicode);
-            f.WriteInt32(5);
-            f.WriteInt32(30);
+            for (int i = 0; i < 4; i++)
+                f.WriteInt32(0);
 
             BarDiagram d = BarDiagram.ReadData(f.ToArray());
             Assert.Equal(0, d.Shapes.GetSteels()[0].mVertexs[2].Angle);
-            Assert.Equal(new[] { "注一", "注二" }, d.Shapes.OfType<TextShape>().Select(t => t.Text.Text));
         }
 
         [Fact]
