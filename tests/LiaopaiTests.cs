@@ -222,7 +222,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DataBoxTextIsKeptWhenDrawnInTheOtherLanguage()
+        public void DataBoxKeepsItsTextWhenDrawnInTheOtherLanguageAndWithNoHeight()
         {
             using (new CoverForm("", 11.81f, 0))
             using (Bitmap bmp = new Bitmap(200, 100))
@@ -231,17 +231,6 @@ namespace Tests
                 LaPai_String s = new LaPai_String(new PointF(0, 0), new PointF(160, 40), " 123456");
                 s.Draw(g, 1);
                 Assert.Equal(" 123456", s.Text);
-            }
-        }
-
-        [Fact]
-        public void DataBoxWithNoHeightIsDrawn()
-        {
-            using (new CoverForm("", 11.81f, 1))
-            using (Bitmap bmp = new Bitmap(200, 100))
-            using (Graphics g = Graphics.FromImage(bmp))
-            {
-                LaPai_String s = new LaPai_String(new PointF(0, 0), new PointF(160, 40), "文字");
                 s.mmHeigth = 0;
                 s.Draw(g, 1);
             }
